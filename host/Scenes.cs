@@ -65,6 +65,7 @@ namespace Host
             new GameObject("IAPInitializer", typeof(IAPInitializer));
             new GameObject("TrackingInitializer", typeof(TrackingInitializer));
             new GameObject("ABTestInitializer", typeof(ABTestInitializer));
+            new GameObject("AdManager", typeof(AdManager));
             new GameObject("BootInitializer", typeof(BootInitializer));
 
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
