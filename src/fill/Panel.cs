@@ -20,7 +20,7 @@ namespace fill
         private int cellX;
         private int cellY;
         private bool isFilled;
-        private bool isHint;
+        private bool isHintShown;
 
         /// <summary>
         /// 1 for the start panel, then the place of this panel in the solution.
@@ -88,7 +88,7 @@ namespace fill
         /// </summary>
         public void ShowHint(Panel prevPanel)
         {
-            isHint = true;
+            isHintShown = true;
             SetFilled(isFilled);
         }
 
@@ -108,7 +108,7 @@ namespace fill
         {
             isFilled = filled;
             var color = GameController.Instance.PanelColor;
-            spriteRenderer.color = filled ? color : isHint ? ColorUtil.hint(color) : EmptyColor;
+            spriteRenderer.color = filled ? color : isHintShown ? ColorUtil.hint(color) : EmptyColor;
         }
 
         /// <summary>
