@@ -202,6 +202,11 @@ public static class AdSwitcher
 
     public static void ShowInterstitialBackTop()
     {
+        if (HasRemoveAdsItem)
+        {
+            return;
+        }
+
         if (!EnableInterstitial)
         {
             return;

@@ -42,6 +42,9 @@ namespace Tests
             GoogleAnalyticsV4.Events.Clear();
             NativeUtilsPlugin.Alerts.Clear();
             UnityPurchasing.Purchases.Clear();
+            UnityPurchasing.Confirmed.Clear();
+            GoogleAnalyticsV4.Exceptions.Clear();
+            AppsFlyer.Calls.Clear();
             PlayGamesPlatform.Scores.Clear();
             PlayGamesPlatform.Achievements.Clear();
             Game.Launch(language);
