@@ -104,6 +104,9 @@ namespace fill
                 .Create();
 
             CountPanel = stageCreator.CountPanel;
+            // Raised again now that the panel count is known, so the per-stage hint limit is
+            // worked out from this stage rather than the one before.
+            gameManager.PlayStageNumber = gameManager.PlayStageNumber;
 
 
             // The start panel becomes the first entry of the history, so a hint always begins from
@@ -339,6 +342,20 @@ namespace fill
 
         void VisitNext()
         {
+            // The cleared stage and its time are logged before the next stage replaces them.
+            {
+                var gameManager = GameManager.Instance;
+                GAWrapper.LogStageEvent(GAWrapper.EventAction.clear_stage,
+                    gameManager.PlayStageMode,
+                    gameManager.PlayStageLevel,
+                    gameManager.PlayStageNumber);
+                GAWrapper.LogStageEvent(GAWrapper.EventAction.clear_time,
+                    gameManager.PlayStageMode,
+                    gameManager.PlayStageLevel,
+                    gameManager.PlayStageNumber,
+                    playingTime.PastTimeSec);
+            }
+
             // Stage 100 ends a level. After level 5 the main page jumps to the next mode, Master
             // having none; otherwise it goes back to the current mode's page.
             if (GameManager.Instance.PlayStageNumber >= 100)
@@ -370,19 +387,6 @@ namespace fill
                 ++GameManager.Instance.PlayStageNumber;
                 stageCreator.Clear();
                 StartGame();
-            }
-
-            {
-                var gameManager = GameManager.Instance;
-                GAWrapper.LogStageEvent(GAWrapper.EventAction.clear_stage,
-                    gameManager.PlayStageMode,
-                    gameManager.PlayStageLevel,
-                    gameManager.PlayStageNumber);
-                GAWrapper.LogStageEvent(GAWrapper.EventAction.clear_time,
-                    gameManager.PlayStageMode,
-                    gameManager.PlayStageLevel,
-                    gameManager.PlayStageNumber,
-                    playingTime.PastTimeSec);
             }
         }
 
