@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        /// <summary>Only orthographic projection is stood in (a 2D game's camera).</summary>
-        public bool orthographic { get; set; } = true;
-
         /// <summary>Half the view's height in world units.</summary>
         public float orthographicSize { get; set; } = 5f;
 
@@ -35,10 +32,6 @@ namespace UnityEngine
         {
             get
             {
-                if (!orthographic)
-                {
-                    throw new NotSupportedException("Only orthographic cameras are stood in.");
-                }
                 return 2f * orthographicSize / Screen.height;
             }
         }

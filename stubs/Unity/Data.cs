@@ -54,11 +54,6 @@ namespace UnityEngine
             values[key] = value ?? string.Empty;
         }
 
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             values.Remove(key);
