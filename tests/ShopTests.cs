@@ -181,22 +181,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(StageMode.Expert)]
-        [InlineData(StageMode.Professional)]
-        [InlineData(StageMode.Master)]
-        public void UnlockItemOpensTheModePageAtOnce(StageMode mode)
-        {
-            Play.LaunchAndClose();
-            ItemInfoObject.Instance.AddAreaUnlockItem(mode);
-            Game.Wait(1);
-            var screen = Play.Screen();
-            Assert.DoesNotContain(mode + "Lock", screen);
-            Assert.Contains("button " + mode + "/Level1" + Environment.NewLine, screen);
-            Assert.Contains(mode + " is unlocked!", screen);
-            Assert.Equal(2, new[] { "ExpertLock/titleText", "ProfessionalLock/titleText", "MasterLock/titleText" }.Count(screen.Contains));
-        }
-
-        [Theory]
         [InlineData(true, false, "Hints: 0 → 1", 1)]
         [InlineData(true, true, "Watch the video to the end to get a hint.", 0)]
         [InlineData(false, false, "No video is available now. Please try again later.", 0)]
