@@ -13,18 +13,10 @@ namespace Tests
     {
         private static readonly string[] LockedModes = { "Expert", "Professional", "Master" };
 
-        private static void Enter(string mode, int level, int stage)
-        {
-            Game.Tap(mode + "/Level" + level);
-            Game.Wait(1);
-            Game.Tap(stage.ToString());
-            Game.Wait(2);
-        }
-
         /// <summary>Plays a stage through and goes home from the complete dialog.</summary>
         private static void Clear(string mode, int level, int stage)
         {
-            Enter(mode, level, stage);
+            Play.Enter(mode, level, stage);
             Game.Draw(Play.Solution(mode, level, stage));
             Game.Wait(3);
             Game.Tap("homeButton");
@@ -204,7 +196,7 @@ namespace Tests
                 AudioSource.Played.Clear();
                 Game.Swipe("left");
                 Game.Wait(1);
-                Enter("Beginner", 1, 1);
+                Play.Enter("Beginner", 1, 1);
                 Game.Draw(panels);
                 Game.Wait(3);
                 if (enabled)
@@ -266,7 +258,7 @@ namespace Tests
         {
             var panels = Play.Solution("Beginner", 1, 1);
             Play.LaunchAndClose();
-            Enter("Beginner", 1, 1);
+            Play.Enter("Beginner", 1, 1);
             Game.Tap("menuButton");
             Assert.Contains("GameCanvas/resumeButton", Play.Screen());
             Game.Draw(panels[0], panels[1]);
@@ -283,7 +275,7 @@ namespace Tests
             Assert.Contains("page 2/5", Play.Screen());
             Assert.Contains(GoogleAnalyticsV4.Events, e => e.GetEventAction() == "exit_stage");
 
-            Enter("Beginner", 1, 2);
+            Play.Enter("Beginner", 1, 2);
             Game.Tap("menuButton");
             Game.Tap("topButton");
             Game.Wait(1);

@@ -10,16 +10,6 @@ namespace Tests
 {
     public class PlayTests
     {
-        private static void Open(int level, int stage)
-        {
-            Game.Swipe("left");
-            Game.Wait(1);
-            Game.Tap("Beginner/Level" + level);
-            Game.Wait(1);
-            Game.Tap(stage.ToString());
-            Game.Wait(1);
-        }
-
         private static void Clear(int level, int stage)
         {
             Game.Draw(Play.Solution("Beginner", level, stage));
@@ -36,7 +26,7 @@ namespace Tests
         public void StageIsDrawnClearedSavedAndReported()
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             var path = Play.Solution("Beginner", 1, 1);
             Game.Draw(path.Take(6).ToArray());
             Game.Draw(path[2]);
@@ -65,7 +55,7 @@ namespace Tests
         public void NextPlaysTheFollowingStage()
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Clear(1, 1);
             Game.Tap("CompleteDialog/nextButton");
             Game.Wait(2);
@@ -80,7 +70,7 @@ namespace Tests
         public void ClearEventsNameTheClearedStageAndItsTime()
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Game.Wait(10);
             Clear(1, 1);
             Game.Tap("CompleteDialog/nextButton");
@@ -99,7 +89,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             PreferenceManager.SetUnlockedMaxStageBeginner(level, 100);
-            Open(level, 100);
+            Play.Enter("Beginner", level, 100);
             Clear(level, 100);
             Game.Tap("CompleteDialog/nextButton");
             Game.Wait(2);
@@ -111,7 +101,7 @@ namespace Tests
         public void CompleteDialogSharesAndGoesHome()
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Clear(1, 1);
             Game.Tap("CompleteDialog/shareButton");
             Assert.Contains("log Share sheet: Cleared Beginner Level 1 - 1", Play.Screen());
@@ -125,7 +115,7 @@ namespace Tests
         public void StockHintShowsTheNextFivePanelsInOrder()
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             var path = Play.Solution("Beginner", 1, 1);
             Game.Draw(path.Take(3).ToArray());
             Game.Tap("hintButton");
@@ -161,7 +151,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             ItemInfoObject.Instance.AddHintItem(9);
-            Open(5, 2);
+            Play.Enter("Beginner", 5, 2);
             Assert.Equal(5, HintsAllowed(6));
             Assert.Contains("se_button_no_hint", AudioSource.Played);
             Assert.Equal(Play.Solution("Beginner", 5, 2).Skip(1), Panels("hint"));
@@ -172,7 +162,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             ItemInfoObject.Instance.AddHintItem(9);
-            Open(5, 2);
+            Play.Enter("Beginner", 5, 2);
             Clear(5, 2);
             Game.Tap("CompleteDialog/nextButton");
             Game.Wait(2);
@@ -184,7 +174,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             ItemInfoObject.Instance.ConsumeHintItem();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Game.Tap("hintButton");
             Game.Wait(1);
             Assert.Contains("ShopDialog", Play.Screen());
@@ -205,7 +195,7 @@ namespace Tests
         public void FreeVideoHint(bool result, bool skip, int hints, string message)
         {
             Play.LaunchAndClose();
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Game.Tap("freeHintButton");
             Assert.Contains("showVideoAdButton", Play.Screen());
             AdSwitcherInterstitial.SetNextOutcome(result, skip);
@@ -232,7 +222,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             PreferenceManager.ReviewControlCount = count;
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             Clear(1, 1);
             Assert.Equal(button != null, Play.Screen().Contains("ReviewDialog/" + button));
             if (button != null)
@@ -252,7 +242,7 @@ namespace Tests
         {
             Play.LaunchAndClose();
             PreferenceManager.SetUnlockedMaxStageBeginner(1, 4);
-            Open(1, 4);
+            Play.Enter("Beginner", 1, 4);
             Clear(1, 4);
             Assert.Contains("text HintGetDialog/countText: +1", Play.Screen());
             Assert.Contains("button CompleteDialog/nextButton [x]", Play.Screen());
@@ -263,7 +253,7 @@ namespace Tests
             Assert.DoesNotContain("[x]", Play.Screen());
             Game.Tap("CompleteDialog/homeButton");
             Game.Wait(1);
-            Open(1, 4);
+            Play.Enter("Beginner", 1, 4);
             Clear(1, 4);
             Assert.DoesNotContain("HintGetDialog", Play.Screen());
             Assert.Equal(2, ItemInfoObject.Instance.HintItemCount);
@@ -275,7 +265,7 @@ namespace Tests
             Play.LaunchAndClose();
             PreferenceManager.ReviewControlCount = 19;
             PreferenceManager.SetUnlockedMaxStageBeginner(1, 4);
-            Open(1, 4);
+            Play.Enter("Beginner", 1, 4);
             Clear(1, 4);
             Game.Tap("ReviewDialog/laterButton");
             Game.Wait(1);
@@ -298,7 +288,7 @@ namespace Tests
             {
                 ItemInfoObject.Instance.AddRemoveAdsItem();
             }
-            Open(1, 1);
+            Play.Enter("Beginner", 1, 1);
             for (int stage = 1; stage <= 3; stage++)
             {
                 Clear(1, stage);

@@ -46,20 +46,10 @@ namespace Tests
             return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
-        private static void OpenStage()
-        {
-            Game.Swipe("left");
-            Game.Wait(1);
-            Game.Tap("Beginner/Level1");
-            Game.Wait(1);
-            Game.Tap("1");
-            Game.Wait(1);
-        }
-
         /// <summary>A new player uses the daily hint on the first stage, then taps hint again.</summary>
         private static void OpenShop()
         {
-            OpenStage();
+            Play.Enter("Beginner", 1, 1);
             Game.Tap("hintButton");
             Game.Wait(2);
             Game.Tap("hintButton");
@@ -327,7 +317,7 @@ namespace Tests
             }
             Play.Launch(keepPrefs: true, language: "Japanese");
             Assert.EndsWith("/android/default/adswitcher.json", AdSwitcherConfigLoader.Instance.Url);
-            OpenStage();
+            Play.Enter("Beginner", 1, 1);
             Game.Draw(Play.Solution("Beginner", 1, 1));
             Game.Wait(3);
             Assert.Equal(!removeAds, AdSwitcherBannerView.Views.First(v => v.Name == "rectangle_clear").Visible);
@@ -339,7 +329,7 @@ namespace Tests
             Game.Resume();
             var shown = AdSwitcherInterstitial.Shown.Count(n => n == "interstitial_top");
             Play.Launch(keepPrefs: true, language: "Japanese");
-            OpenStage();
+            Play.Enter("Beginner", 1, 1);
             shown += AdSwitcherInterstitial.Shown.Count(n => n == "interstitial_top");
             Assert.Equal(removeAds ? 0 : 2, shown);
         }

@@ -58,6 +58,15 @@ namespace Tests
             Game.Wait(1);
         }
 
+        /// <summary>Chooses a level on the main pages and opens one of its stages.</summary>
+        public static void Enter(string mode, int level, int stage)
+        {
+            Game.Tap(mode + "/Level" + level);
+            Game.Wait(1);
+            Game.Tap(stage.ToString());
+            Game.Wait(2);
+        }
+
         /// <summary>The panels of a stage in solution order, by the names the board gives them.</summary>
         public static string[] Solution(string mode, int level, int stage)
         {
