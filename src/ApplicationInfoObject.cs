@@ -46,24 +46,14 @@ public class ApplicationInfoObject
 
     public string InstallVersion { get { return installVersion; } }
 
-    private List<BootRecord> BootRecords
-    {
-        get { return bootRecords ?? (bootRecords = new List<BootRecord>()); }
-    }
-
-    private List<string> UpdateHistory
-    {
-        get { return updateHistory ?? (updateHistory = new List<string>()); }
-    }
-
     public int BootRecordCount()
     {
-        return BootRecords.Count;
+        return bootRecords.Count;
     }
 
     public bool ExistBootRecord(BootRecord record)
     {
-        return BootRecords.Contains(record);
+        return bootRecords.Contains(record);
     }
 
     /// <summary>
@@ -73,7 +63,7 @@ public class ApplicationInfoObject
     {
         if (!ExistBootRecord(record))
         {
-            BootRecords.Add(record);
+            bootRecords.Add(record);
         }
     }
 
@@ -81,13 +71,13 @@ public class ApplicationInfoObject
     {
         if (!HasUpdateHistory(version))
         {
-            UpdateHistory.Add(version);
+            updateHistory.Add(version);
         }
     }
 
     public bool HasUpdateHistory(string version)
     {
-        return UpdateHistory.Contains(version);
+        return updateHistory.Contains(version);
     }
 
     public void Save()

@@ -63,11 +63,6 @@ public class ItemInfoObject
 
     public bool HasRemoveAdsItem { get { return hasRemoveAdsItem; } }
 
-    private List<StageMode> AreaUnlockItems
-    {
-        get { return areaUnlockItems ?? (areaUnlockItems = new List<StageMode>()); }
-    }
-
     public void AddHintItem(int count)
     {
         if (count > 0)
@@ -106,7 +101,7 @@ public class ItemInfoObject
         {
             return;
         }
-        AreaUnlockItems.Add(mode);
+        areaUnlockItems.Add(mode);
         if (OnAreaUnlockItemChange != null)
         {
             OnAreaUnlockItemChange(mode);
@@ -115,7 +110,7 @@ public class ItemInfoObject
 
     public bool HasAreaUnlockItem(StageMode mode)
     {
-        return AreaUnlockItems.Contains(mode);
+        return areaUnlockItems.Contains(mode);
     }
 
     public void Save()

@@ -19,7 +19,7 @@ public class MetricsInfoObject
     [SerializeField]
     private string conversionValue = string.Empty;
 
-    private Subject<string> propertyChange;
+    private readonly Subject<string> propertyChange = new Subject<string>();
 
     /// <summary>
     /// The saved details, read once; a new empty set when nothing is saved.
@@ -41,7 +41,7 @@ public class MetricsInfoObject
     /// </summary>
     public string AppsFlyerStatus
     {
-        get { return appsFlyerStatus ?? string.Empty; }
+        get { return appsFlyerStatus; }
         set
         {
             if (AppsFlyerStatus == (value ?? string.Empty))
@@ -50,13 +50,8 @@ public class MetricsInfoObject
             }
             appsFlyerStatus = value ?? string.Empty;
             PlayerPrefsSerializer.SetEncryptData(SaveKey, this);
-            PropertyChange.OnNext("AppsFlyerStatus");
+            propertyChange.OnNext("AppsFlyerStatus");
         }
-    }
-
-    private Subject<string> PropertyChange
-    {
-        get { return propertyChange ?? (propertyChange = new Subject<string>()); }
     }
 
     /// <summary>
@@ -64,7 +59,7 @@ public class MetricsInfoObject
     /// </summary>
     public string ConversionValue()
     {
-        return conversionValue ?? string.Empty;
+        return conversionValue;
     }
 
     /// <summary>
@@ -72,6 +67,6 @@ public class MetricsInfoObject
     /// </summary>
     public IObservable<string> OnPropertyChangeAsObservable()
     {
-        return PropertyChange;
+        return propertyChange;
     }
 }
