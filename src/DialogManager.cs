@@ -266,6 +266,8 @@ public class DialogManager : MonoBehaviour
     public void FadeInBlackBackGround(bool isTop = false)
     {
         var bg = isTop ? blackBackGroundTopMost : blackBackGround;
+        // A fade-out still running is stopped, so its end doesn't hide the backdrop again.
+        bg.DOKill();
         // Activated first so the fade is visible; alpha goes to 1 over fadeInDuration.
         bg.SetActive(true);
         bg.DOFade(1, fadeInDuration).SetEase(Ease.OutCubic);
@@ -275,7 +277,7 @@ public class DialogManager : MonoBehaviour
     {
         var bg = isTop ? blackBackGroundTopMost : blackBackGround;
         // The backdrop is deactivated only after the fade-out ends; a fade-in started during it
-        // competes with it.
+        // stops it.
         bg.DOFade(0, fadeOutduration).SetEase(Ease.InCubic)
             .OnComplete(() =>
             {

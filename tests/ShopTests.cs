@@ -195,9 +195,12 @@ namespace Tests
             Assert.Contains("text DailyBonusDialog/dayText: 1 / 7", Play.Screen());
             Assert.Equal(1, ItemInfoObject.Instance.HintItemCount);
             Game.Tap("okButton");
+            // A dialog opened while the backdrop fades out keeps it.
+            DialogManager.Instance.ShowReviewDialog();
             Game.Wait(1);
             Assert.Equal("daily_bonus_dialog", GoogleAnalyticsV4.Events.Last().GetEventCategory());
             Assert.DoesNotContain("DailyBonusDialog", Play.Screen());
+            Assert.Contains("button Beginner/Level1 [covered]", Play.Screen());
 
             Play.Launch(keepPrefs: true);
             Assert.DoesNotContain("DailyBonusDialog", Play.Screen());

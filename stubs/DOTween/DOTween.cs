@@ -1,7 +1,9 @@
 // Stands in for DOTween (DG.Tweening): Transform.DOLocalMoveX and Image.DOFade tweens with SetEase and
-// OnComplete, written from how src/ calls them. Each tween runs once per frame on EngineLoop.Schedule,
-// advancing by Time.deltaTime (simulated), and stops quietly if its target is destroyed.
+// OnComplete, and DOKill, written from how src/ calls them. Each tween runs once per frame on
+// EngineLoop.Schedule, advancing by Time.deltaTime (simulated), and stops quietly if its target is
+// destroyed or it is killed.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,17 +21,28 @@ namespace DG.Tweening
 
     public sealed class Tweener
     {
+        // The tweens still running, so DOKill can find those of a target.
+        internal static readonly List<Tweener> Running = new List<Tweener>();
+
+        internal readonly UnityEngine.Object Target;
+        internal bool Killed;
         private Ease ease = Ease.Linear;
         private TweenCallback onComplete;
 
         // The start value is read on the tween's first frame; it reaches `to` after `duration` seconds.
         internal Tweener(UnityEngine.Object target, Func<float> get, Action<float> set, float to, float duration)
         {
+            Target = target;
+            Running.Add(this);
             float from = 0f, elapsed = 0f;
             bool started = false;
             EngineLoop.Schedule(() =>
             {
-                if (target == null) return false;
+                if (target == null || Killed)
+                {
+                    Running.Remove(this);
+                    return false;
+                }
                 if (!started)
                 {
                     from = get();
@@ -39,6 +52,7 @@ namespace DG.Tweening
                 bool done = duration <= 0f || elapsed >= duration - 1e-4f;
                 set(done ? to : from + (to - from) * Evaluate(ease, elapsed / duration));
                 if (!done) return true;
+                Running.Remove(this);
                 if (onComplete != null) onComplete();
                 return false;
             });
@@ -70,6 +84,15 @@ namespace DG.Tweening
 
     public static class TweenShortcuts
     {
+        /// <summary>Stops the target's running tweens where they are, without their OnComplete.</summary>
+        public static void DOKill(this Component target)
+        {
+            foreach (var tween in Tweener.Running.FindAll(t => t.Target == target))
+            {
+                tween.Killed = true;
+            }
+        }
+
         public static Tweener DOLocalMoveX(this Transform transform, float to, float duration)
         {
             return new Tweener(transform, () => transform.localPosition.x, x =>
