@@ -12,10 +12,11 @@ public static class IDHelperAndroid
     {    
         // Every value comes through the Android Java bridge, so this works only on Android
         // devices.
-        AndroidJavaClass clsUnity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject objActivity = clsUnity.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject objResolver = objActivity.Call<AndroidJavaObject>("getContentResolver");
-        AndroidJavaClass clsSecure = new AndroidJavaClass("android.provider.Settings$Secure"); 
+        // Each bridge object is disposed on return, which releases its Java reference.
+        using AndroidJavaClass clsUnity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject objActivity = clsUnity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject objResolver = objActivity.Call<AndroidJavaObject>("getContentResolver");
+        using AndroidJavaClass clsSecure = new AndroidJavaClass("android.provider.Settings$Secure"); 
         // Reads the android_id entry of Settings.Secure through the current activity's content
         // resolver.
         string ret = clsSecure.CallStatic<string>("getString", objResolver, "android_id");
@@ -28,9 +29,11 @@ public static class IDHelperAndroid
     /// </summary>	
     public static string IMEI()
     {    
-        // Makes a fresh TelephonyManager object and calls getDeviceId on it, not the system
-        // service obtained from the context.
-        AndroidJavaObject objTelephonyManager = new AndroidJavaObject("android.telephony.TelephonyManager");
+        // The TelephonyManager has no public constructor; it is the current activity's "phone"
+        // system service.
+        using AndroidJavaClass clsUnity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject objActivity = clsUnity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject objTelephonyManager = objActivity.Call<AndroidJavaObject>("getSystemService", "phone");
         string ret = objTelephonyManager.Call<string>("getDeviceId");
         return ret;
     }	

@@ -20,19 +20,6 @@ namespace UnityEngine
 
         private readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args)
-            : this(className)
-        {
-            if (!Known(className))
-            {
-                throw new InvalidOperationException("java.lang.ClassNotFoundException: " + className);
-            }
-            if (className != TelephonyManager)
-            {
-                throw Missing("constructor", className);
-            }
-        }
-
         // Used by AndroidJavaClass and for objects the device side hands out.
         private protected AndroidJavaObject(string className)
         {
@@ -84,6 +71,8 @@ namespace UnityEngine
             {
                 case Activity + ".getContentResolver":
                     return new AndroidJavaObject(ContentResolver);
+                case Activity + ".getSystemService":
+                    return (string)args[0] == "phone" ? new AndroidJavaObject(TelephonyManager) : null;
                 case "static " + SecureSettings + ".getString":
                     var resolver = args.ElementAtOrDefault(0) as AndroidJavaObject;
                     if (resolver == null || resolver.className != ContentResolver)
