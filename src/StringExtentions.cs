@@ -9,10 +9,10 @@ public static class StringExtentions
     }
 
     /// <summary>
-    /// Wraps the text in a bold tag built from the format string as written.
+    /// Wraps the text in a rich-text bold tag.
     /// </summary>
     public static string AppendBoldTag(this string text)
     {
-        return string.Format("<bold>{0}</bold>", text);
+        return string.Format("<b>{0}</b>", text);
     }
 }

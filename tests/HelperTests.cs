@@ -41,9 +41,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ColorTagWrapsTheTextWithTheHexAsGiven()
+        public void RichTextTagsWrapTheTextInTheHexColourOrBold()
         {
             Assert.Equal("<color=#ff0000>Hi</color>", "Hi".AppendColorTag("#ff0000"));
+            Assert.Equal("<b>Hi</b>", "Hi".AppendBoldTag());
         }
 
         [Fact]

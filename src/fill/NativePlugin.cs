@@ -12,7 +12,7 @@ namespace fill
         private const string JavaClassName = "com.taldanor.fill.lib.NativePlugin";
 
         /// <summary>
-        /// These native entry points are declared but the public methods below call only the
+        /// These native entry points serve the public methods below on iOS, where there is no
         /// Android class.
         /// </summary>
         [DllImport("__Internal")]
@@ -23,19 +23,27 @@ namespace fill
 
         public static float GetDisplayResolutionScale()
         {
+#if UNITY_IOS
+            return _getDisplayResolutionScale();
+#else
             // The using block releases the Java class reference after each call.
             using (var clazz = new AndroidJavaClass(JavaClassName))
             {
                return clazz.CallStatic<float>("getDisplayResolutionScale");
             }
+#endif
         }
         
         public static void PostShare(string message, string imageURL)
         {
+#if UNITY_IOS
+            _postShare(message, imageURL);
+#else
             using (var clazz = new AndroidJavaClass(JavaClassName))
             {
                 clazz.CallStatic("postShare", message, imageURL);
             }
+#endif
         }
     }
 }
