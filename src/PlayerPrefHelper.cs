@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -52,8 +53,8 @@ public static class PlayerPrefHelper
     private static string DoubleToString(double target)
     {
         // The round-trip format keeps every digit, so the saved value parses back to the same
-        // double.
-        return target.ToString("R");
+        // double; the invariant culture keeps the decimal mark the same on every device.
+        return target.ToString("R", CultureInfo.InvariantCulture);
     }
 	
     /**
@@ -66,8 +67,7 @@ public static class PlayerPrefHelper
         {
             return 0.0;
         }
-        // Parses with the current culture; a string saved under a culture with another decimal
-        // mark may fail to parse.
-        return double.Parse(target);
+        // Parses with the invariant culture it was saved with.
+        return double.Parse(target, CultureInfo.InvariantCulture);
     }
 }

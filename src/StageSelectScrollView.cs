@@ -21,9 +21,8 @@ public class StageSelectScrollView : MonoBehaviour {
     public void SetUpBottomSize(bool isBannerAdsShow){
         if (isBannerAdsShow)
         {
-            // Lifts the bottom edge by 50 units to leave room for the banner; x is taken from
-            // offsetMax.
-            scrollRect.offsetMin = new Vector2(scrollRect.offsetMax.x, BannerOffsetYForScrollView);
+            // Lifts the bottom edge by 50 units to leave room for the banner; the left inset stays.
+            scrollRect.offsetMin = new Vector2(scrollRect.offsetMin.x, BannerOffsetYForScrollView);
         }
     }
 

@@ -252,6 +252,11 @@ namespace fill
         void StartBlinkHintLoop()
         {
             buttonHintAnimator.enabled = false;
+            // The loop of an earlier update is stopped, so only one runs at a time.
+            if (blinkHint != null)
+            {
+                StopCoroutine(blinkHint);
+            }
             blinkHint = BlinkHint();
             StartCoroutine(blinkHint);
         }

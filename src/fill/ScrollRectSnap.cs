@@ -83,9 +83,8 @@ namespace fill
             base.OnBeginDrag(eventData);
             //ドラッグ開始位置を保持
             dragBeginPosition = normalizedPosition.x;
-            // Taken while dragBeginPosition equals the current x, so the correction leans forward
-            // and the index can be one page ahead.
-            dragBegintIndex = GetSnapSceneIndex();
+            // The nearest page, even when the drag begins partway between pages.
+            dragBegintIndex = GetPageIndex();
             dragging = true;
         }
 

@@ -45,14 +45,15 @@ namespace fill
 
             AudioClip clip = dicSE[name];
 
-            // This effect plays at 0.3 volume, every other one at full volume; the volume is set
-            // again on each call.
+            // This effect plays at 0.3 volume, every other one at full volume; the scale is the
+            // one-shot's own, so effects still playing keep theirs.
+            float volumeScale;
             if(name == "se_color_fill"){
-                sourceSE.volume = 0.3f;
+                volumeScale = 0.3f;
             }else{
-                sourceSE.volume = 1;
+                volumeScale = 1;
             }
-            sourceSE.PlayOneShot(clip);
+            sourceSE.PlayOneShot(clip, volumeScale);
         }
 
         public void PlayBGM(string name)

@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public bool playOnAwake { get; set; } = true;
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
         public AudioClip clip { get; set; }
 
         /// <summary>A blank clip lasts no time, so only a looping source stays playing.</summary>
@@ -63,7 +62,7 @@ namespace UnityEngine
             playing = false;
         }
 
-        public void PlayOneShot(AudioClip oneShot)
+        public void PlayOneShot(AudioClip oneShot, float volumeScale)
         {
             if (oneShot != null)
             {
