@@ -70,17 +70,17 @@ public static class RectTransformExtensions
     }
 
     /// <summary>
-    /// Despite the name, this reads the width from sizeDelta and changes nothing.
+    /// Reads the width from sizeDelta and changes nothing.
     /// </summary>
-    public static float SetWidth(this RectTransform rectTransform)
+    public static float GetWidth(this RectTransform rectTransform)
     {
         return rectTransform.sizeDelta.x;
     }
 
     /// <summary>
-    /// Despite the name, this writes x into sizeDelta.x and returns the transform for chaining.
+    /// Writes x into sizeDelta.x and returns the transform for chaining.
     /// </summary>
-    public static RectTransform GetWidth(this RectTransform rectTransform, float x)
+    public static RectTransform SetWidth(this RectTransform rectTransform, float x)
     {
         var size = rectTransform.sizeDelta;
         size.x = x;
@@ -91,7 +91,7 @@ public static class RectTransformExtensions
     /// <summary>
     /// Reads sizeDelta.y and changes nothing.
     /// </summary>
-    public static float SetHieght(this RectTransform rectTransform)
+    public static float GetHeight(this RectTransform rectTransform)
     {
         return rectTransform.sizeDelta.y;
     }
@@ -99,7 +99,7 @@ public static class RectTransformExtensions
     /// <summary>
     /// Writes y into sizeDelta.y and returns the transform for chaining.
     /// </summary>
-    public static RectTransform GetHieght(this RectTransform rectTransform, float y)
+    public static RectTransform SetHeight(this RectTransform rectTransform, float y)
     {
         var size = rectTransform.sizeDelta;
         size.y = y;

@@ -75,16 +75,16 @@ namespace Tests
         }
 
         [Fact]
-        public void RectTransformSettersChainAndOffsetAndSizeSwappedNamesWriteAndRead()
+        public void RectTransformSettersChainAndOffsetAndSizeWriteAndRead()
         {
             var rt = (RectTransform)new GameObject("r", typeof(RectTransform)).transform;
             Assert.Same(rt, rt.SetX(40).SetY(7).AddX(-10).AddY(3));
             Assert.Equal(new Vector2(30, 10), rt.GetPosition());
             rt.SetPosition(1, 2);
             Assert.Equal((1f, 2f), (rt.GetX(), rt.GetY()));
-            Assert.Same(rt, rt.GetWidth(120).GetHieght(80));
+            Assert.Same(rt, rt.SetWidth(120).SetHeight(80));
             Assert.Equal(new Vector2(120, 80), rt.GetSize());
-            Assert.Equal((120f, 80f), (rt.SetWidth(), rt.SetHieght()));
+            Assert.Equal((120f, 80f), (rt.GetWidth(), rt.GetHeight()));
         }
 
         [Fact]
