@@ -61,8 +61,8 @@ public class CompleteDialogController : MonoBehaviour
     public event Action OnNext;
 
     /// <summary>
-    /// True while a review dialog is pending: buttons stay disabled and the rectangle ad is
-    /// skipped.
+    /// True while a review or hint dialog is pending: buttons stay disabled and the rectangle ad
+    /// is skipped.
     /// </summary>
     public bool PendingAds { get; set; }
 

@@ -90,14 +90,14 @@ public class DialogManager : MonoBehaviour
         HideBlackBackGround(false);
     }
 
-    public CompleteDialogController ShowCompleteDialog(System.Action onClose, bool hasReviewDialog)
+    public CompleteDialogController ShowCompleteDialog(System.Action onNext, bool hasResultDialog)
     {
-        return ShowCompleteDialog(completeDialogPrefab, CompleteDialogController.CompleteDialogType.Ads, hasReviewDialog, onClose);
+        return ShowCompleteDialog(completeDialogPrefab, CompleteDialogController.CompleteDialogType.Ads, hasResultDialog, onNext);
     }
 
-    public CompleteDialogController ShowCompleteNoAdsDialog(System.Action onClose, bool hasReviewDialog)
+    public CompleteDialogController ShowCompleteNoAdsDialog(System.Action onNext, bool hasResultDialog)
     {
-        return ShowCompleteDialog(completeNoAdsDialogPrefab, CompleteDialogController.CompleteDialogType.NoAds, hasReviewDialog, onClose);
+        return ShowCompleteDialog(completeNoAdsDialogPrefab, CompleteDialogController.CompleteDialogType.NoAds, hasResultDialog, onNext);
     }
 
     /// <summary>
@@ -105,7 +105,7 @@ public class DialogManager : MonoBehaviour
     /// out.
     /// </summary>
     private CompleteDialogController ShowCompleteDialog(GameObject compelteDialogPrefab,
-        CompleteDialogController.CompleteDialogType type, bool hasReviewDialog, Action onNext)
+        CompleteDialogController.CompleteDialogType type, bool hasResultDialog, Action onNext)
     {
         // The backdrop fades in before the dialog is built, so it sits behind the dialog from the
         // first frame.
@@ -114,8 +114,8 @@ public class DialogManager : MonoBehaviour
         go.transform.SetParent(dialogContainer, false);
         var controller = go.GetComponent<CompleteDialogController>();
         controller.type = type;
-        // A pending review dialog holds back both the ad and the buttons.
-        controller.PendingAds = hasReviewDialog;
+        // A pending review or hint dialog holds back both the ad and the buttons.
+        controller.PendingAds = hasResultDialog;
         var gm = fill.GameManager.Instance;
         controller.SetStageInfo(gm.PlayStageMode, gm.PlayStageLevel, gm.PlayStageNumber);
         controller.OnNext += onNext;

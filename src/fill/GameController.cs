@@ -234,7 +234,7 @@ namespace fill
             TextManager textManager = TextManager.Instance;
             GameManager gameManager = GameManager.Instance;
 
-            bool willRewardHint = false;
+            bool showReviewDialog = false;
             int reviewControlCount = PreferenceManager.ReviewControlCount;
             if (reviewControlCount != ReviewControllCountNever)
             {
@@ -244,7 +244,7 @@ namespace fill
 
                 if (reviewControlCount >= ReviewRequestByNumberOfPlayingGames)
                 {
-                    willRewardHint = true;
+                    showReviewDialog = true;
                     reviewControlCount = 0;
                 }
 
@@ -254,9 +254,9 @@ namespace fill
             // A free hint is only given the first time a hint stage is cleared, so replaying a
             // cleared stage gives nothing.
             bool showHintAnim = !isAlreadyCompletedStage && gameManager.IsHintStage();
-            // When a review or hint dialog will follow, this flag goes to the complete dialog, and
-            // the destroy handlers below turn it back on once no result dialogs are left.
-            bool canProceedToNext = showHintAnim || willRewardHint;
+            // When a review or hint dialog will follow, the complete dialog's buttons stay off, and
+            // the destroy handlers below turn them back on once no result dialogs are left.
+            bool hasResultDialog = showHintAnim || showReviewDialog;
 
             AdSwitcher.HideBanner();
             CompleteDialogController completeDialogController;
@@ -264,14 +264,14 @@ namespace fill
 
             if (itemInfoObject.HasRemoveAdsItem)
             {
-                completeDialogController = dialogManager.ShowCompleteNoAdsDialog(OnNextClick, canProceedToNext);
+                completeDialogController = dialogManager.ShowCompleteNoAdsDialog(OnNextClick, hasResultDialog);
             }
             else
             {
-                completeDialogController = dialogManager.ShowCompleteDialog(OnNextClick, canProceedToNext);
+                completeDialogController = dialogManager.ShowCompleteDialog(OnNextClick, hasResultDialog);
             }
             
-            if (willRewardHint)
+            if (showReviewDialog)
             {
                 var dialog = dialogManager.ShowReviewDialog();
                 dialog.OnDestroyAsObservable().Subscribe(_ => 
