@@ -101,13 +101,13 @@ namespace fill {
         /// </summary>
         private static string GetReviewText(){
           var textManager = TextManager.Instance;
-          var isRealeased = PreferenceManager.ReviewControlCount == -1;
+          var isRealeased = PreferenceManager.ReviewControlCount == ReviewDialogController.NeverShowReviewCount;
           var isForiOSVersion2 = RemoteSettings.GetBool("IsRelease_" + Version.BundleVersion.Replace(".", string.Empty));
 
           if(RuntimeHelper.IsIOS && !(isRealeased) && isForiOSVersion2){
-              return textManager.GetFormat (TextData.ios_expert_locked_message, 250);
+              return textManager.GetFormat (TextData.ios_expert_locked_message, GameConst.ModeReleaseCompleteCount);
           }else{
-              return textManager.GetFormat (TextData.mode_locked_messsage, StageModeExtension.GetName(StageMode.Expert), StageModeExtension.GetName(StageModeExtension.GetNecessaryUnlockMode(StageMode.Expert)), 250);
+              return textManager.GetFormat (TextData.mode_locked_messsage, StageModeExtension.GetName(StageMode.Expert), StageModeExtension.GetName(StageModeExtension.GetNecessaryUnlockMode(StageMode.Expert)), GameConst.ModeReleaseCompleteCount);
           }
         }
 

@@ -319,7 +319,7 @@ namespace fill
             }
 
             // No interstitial is shown until the player has cleared at least three stages in all.
-            if (PreferenceManager.StageCompleteCountOfAll < 3)
+            if (PreferenceManager.StageCompleteCountOfAll < GameConst.StageCountOfInitialNoAds)
             {
                 VisitNext();
                 return;
@@ -358,9 +358,9 @@ namespace fill
 
             // Stage 100 ends a level. After level 5 the main page jumps to the next mode, Master
             // having none; otherwise it goes back to the current mode's page.
-            if (GameManager.Instance.PlayStageNumber >= 100)
+            if (GameManager.Instance.PlayStageNumber >= GameConst.MaxStage)
             {
-                if (GameManager.Instance.PlayStageLevel >= 5)
+                if (GameManager.Instance.PlayStageLevel >= GameConst.LevelCount)
                 {
                     switch (GameManager.Instance.PlayStageMode)
                     {

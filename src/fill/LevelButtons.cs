@@ -49,9 +49,9 @@ namespace fill {
                 GameObject objTextCompleteCount = objTextCompleteCounts[i];
 
                 int completeCount = stageMode.GetCompleteCount (level);
-                objTextCompleteCount.GetComponent<Text> ().text = string.Format ("{0} / {1}", completeCount, 100);
+                objTextCompleteCount.GetComponent<Text> ().text = string.Format ("{0} / {1}", completeCount, GameConst.MaxStage);
 
-                if (completeCount >= 100) {
+                if (completeCount >= GameConst.MaxStage) {
                     objImageCompletes[i].SetActive (true);
                 } else {
                     objImageCompletes[i].SetActive (false);

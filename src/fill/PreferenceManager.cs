@@ -137,7 +137,7 @@ namespace fill
         public static int GetUnlockedMaxStageBeginner(int level)
         {
             // Unless a value has been stored, the first 3 stages of each level count as unlocked.
-            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageBeginner, level), 3);
+            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageBeginner, level), GameConst.InitialUnlockedMaxStage);
         }
 
         public static void SetUnlockedMaxStageBeginner(int level, int value)
@@ -148,7 +148,7 @@ namespace fill
         public static bool[] GetStageCompleteStateBeginner(int level)
         {
             // With nothing stored this returns 100 false entries, one for each stage of the level.
-            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateBeginner, level), 100, false);
+            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateBeginner, level), GameConst.MaxStage, false);
         }
 
         public static void SetStageCompleteStateBeginner(int level, bool[] value)
@@ -170,7 +170,7 @@ namespace fill
             CryptPlayerPrefs.SetInt(GetLevelSuffixKey(KeyStageCompleteCountBeginner, level), value);
             var countSummary = 0;
             // Level numbers are 1 based, so i = 0..4 reads levels 1..5.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameConst.LevelCount; i++)
             {
                 var lvl = i + 1;
                 countSummary += GetStageCompleteCountBeginner(lvl);
@@ -194,7 +194,7 @@ namespace fill
 
         public static int GetUnlockedMaxStageExpert(int level)
         {
-            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageExpert, level), 3);
+            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageExpert, level), GameConst.InitialUnlockedMaxStage);
         }
 
         public static void SetUnlockedMaxStageExpert(int level, int value)
@@ -204,7 +204,7 @@ namespace fill
 
         public static bool[] GetStageCompleteStateExpert(int level)
         {
-            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateExpert, level), 100, false);
+            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateExpert, level), GameConst.MaxStage, false);
         }
 
         public static void SetStageCompleteStateExpert(int level, bool[] value)
@@ -225,7 +225,7 @@ namespace fill
         {
             CryptPlayerPrefs.SetInt(GetLevelSuffixKey(KeyStageCompleteCountExpert, level), value);
             var countSummary = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameConst.LevelCount; i++)
             {
                 var lvl = i + 1;
                 countSummary += GetStageCompleteCountExpert(lvl);
@@ -258,7 +258,7 @@ namespace fill
 
         public static int GetUnlockedMaxStageProfessional(int level)
         {
-            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageProfessional, level), 3);
+            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageProfessional, level), GameConst.InitialUnlockedMaxStage);
         }
 
         public static void SetUnlockedMaxStageProfessional(int level, int value)
@@ -268,7 +268,7 @@ namespace fill
 
         public static bool[] GetStageCompleteStateProfessional(int level)
         {
-            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateProfessional, level), 100, false);
+            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateProfessional, level), GameConst.MaxStage, false);
         }
 
         public static void SetStageCompleteStateProfessional(int level, bool[] value)
@@ -289,7 +289,7 @@ namespace fill
         {
             CryptPlayerPrefs.SetInt(GetLevelSuffixKey(KeyStageCompleteCountProfessional, level), value);
             var countSummary = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameConst.LevelCount; i++)
             {
                 var lvl = i + 1;
                 countSummary += GetStageCompleteCountProfessional(lvl);
@@ -322,7 +322,7 @@ namespace fill
 
         public static int GetUnlockedMaxStageMaster(int level)
         {
-            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageMaster, level), 3);
+            return CryptPlayerPrefs.GetInt(GetLevelSuffixKey(KeyUnlockedMaxStageMaster, level), GameConst.InitialUnlockedMaxStage);
         }
 
         public static void SetUnlockedMaxStageMaster(int level, int value)
@@ -332,7 +332,7 @@ namespace fill
 
         public static bool[] GetStageCompleteStateMaster(int level)
         {
-            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateMaster, level), 100, false);
+            return CryptPlayerPrefs.GetBoolArray(GetLevelSuffixKey(KeyStageCompleteStateMaster, level), GameConst.MaxStage, false);
         }
 
         public static void SetStageCompleteStateMaster(int level, bool[] value)
@@ -353,7 +353,7 @@ namespace fill
         {
             CryptPlayerPrefs.SetInt(GetLevelSuffixKey(KeyStageCompleteCountMaster, level), value);
             var countSummary = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameConst.LevelCount; i++)
             {
                 var lvl = i + 1;
                 countSummary += GetStageCompleteCountMaster(lvl);

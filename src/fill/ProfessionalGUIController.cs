@@ -57,7 +57,7 @@ namespace fill {
             lockPanelController
                 .SetType(LockPanelController.LockPanelType.PurchaseButtonOnly)
                 .SetTitleText (textManager.GetFormat (TextData.mode_locked_title))
-                .SetMessageText (textManager.GetFormat (TextData.mode_locked_messsage, StageModeExtension.GetName(stageMode), StageModeExtension.GetName(StageModeExtension.GetNecessaryUnlockMode(stageMode)), 250))
+                .SetMessageText (textManager.GetFormat (TextData.mode_locked_messsage, StageModeExtension.GetName(stageMode), StageModeExtension.GetName(StageModeExtension.GetNecessaryUnlockMode(stageMode)), GameConst.ModeReleaseCompleteCount))
                 .SetPurchaseButtonLabelAndColor (textManager.GetText (TextData.mode_lock_panel_charenge_now), localPrice, ColorUtil.GetModeColor (stageMode));
 
                 // Hides the lock as soon as the Professional item is bought while the page is

@@ -130,7 +130,7 @@ namespace fill
             stageCompleteStates[index] = true;
             
             // 次のステージをアンロックする
-            var unlockedMaxStageIndex = stageNumber + 3;
+            var unlockedMaxStageIndex = stageNumber + GameConst.AddingStageUnlock;
             int unlockedMaxStage = GetUnlockedMaxStage(stageMode, level);
             // The unlock limit never goes down, so replaying an early stage keeps later stages
             // open.
@@ -140,9 +140,9 @@ namespace fill
             }
             
             // 100ステージの場合はインデックスを100で止める
-            if (unlockedMaxStageIndex > 100)
+            if (unlockedMaxStageIndex > GameConst.MaxStage)
             {
-                unlockedMaxStageIndex = 100;
+                unlockedMaxStageIndex = GameConst.MaxStage;
             }
 
             // クリアしたステージの数を再計算する
@@ -166,7 +166,7 @@ namespace fill
 
                     // The next mode opens once 250 stages are cleared across this mode's levels;
                     // the summary is read after this level's count is saved.
-                    if (PreferenceManager.StageCompleteCountSummaryBeginner >= 250)
+                    if (PreferenceManager.StageCompleteCountSummaryBeginner >= GameConst.ModeReleaseCompleteCount)
                     {
                         PreferenceManager.ReleasedExpert = true;
                     }
@@ -176,7 +176,7 @@ namespace fill
                     PreferenceManager.SetUnlockedMaxStageExpert(level, unlockedMaxStageIndex);
                     PreferenceManager.SetStageCompleteCountExpert(level, stageCompleteCount);
 
-                    if (PreferenceManager.StageCompleteCountSummaryExpert >= 250)
+                    if (PreferenceManager.StageCompleteCountSummaryExpert >= GameConst.ModeReleaseCompleteCount)
                     {
                         PreferenceManager.ReleasedProfessional = true;
                     }
@@ -186,7 +186,7 @@ namespace fill
                     PreferenceManager.SetUnlockedMaxStageProfessional(level, unlockedMaxStageIndex);
                     PreferenceManager.SetStageCompleteCountProfessional(level, stageCompleteCount);
 
-                    if (PreferenceManager.StageCompleteCountSummaryProfessional >= 250)
+                    if (PreferenceManager.StageCompleteCountSummaryProfessional >= GameConst.ModeReleaseCompleteCount)
                     {
                         PreferenceManager.ReleasedMaster = true;
                     }

@@ -53,8 +53,8 @@ namespace fill {
             objTextLevel.GetComponent<Text> ().text = string.Format ("Level {0}", level);
             objTextLevel.GetComponent<Text> ().color = ColorUtil.GetStageColor (GameManager.Instance.PlayStageMode, GameManager.Instance.PlayStageLevel);
             int completeCount = stageMode.GetCompleteCount (level);
-            objTextCompleteCount.GetComponent<Text> ().text = string.Format ("{0} / {1}", completeCount, 100);
-            objImageToophy.SetActive (completeCount >= 100);
+            objTextCompleteCount.GetComponent<Text> ().text = string.Format ("{0} / {1}", completeCount, GameConst.MaxStage);
+            objImageToophy.SetActive (completeCount >= GameConst.MaxStage);
             ConfigureButtonState ();
         }
 
@@ -71,7 +71,7 @@ namespace fill {
             // Hint lists are stored per level from index 0, so level 1 reads entry 0.
             List<int> hintStagesForLevel = hintStageData[gameManager.PlayStageLevel-1].hintStageList;
 
-            for (int i = 0; i < 100; i++) {
+            for (int i = 0; i < GameConst.MaxStage; i++) {
                 int stageNumber = i + 1;
 
                 bool hintActive = hintStagesForLevel.Contains(stageNumber);
