@@ -102,8 +102,7 @@ public static class ABTest
 		{
 			return;
 		}
-		var tmp = new ABTestElement(testName, propertyList);	
-		abTestElementList.Add(tmp);
+		abTestElementList.Add(new ABTestElement(testName, propertyList));
 	}
 	
 	public static void SetTestState(string testName, ABTestState testState)

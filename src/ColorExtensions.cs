@@ -8,7 +8,6 @@ public static class ColorExtensions
         int r = (int)(color.r * 255f);
         int g = (int)(color.g * 255f);
         int b = (int)(color.b * 255f);
-        string hexString = string.Format("#{0:X2}{1:X2}{2:X2}ff", r, g, b);
-        return hexString;
+        return string.Format("#{0:X2}{1:X2}{2:X2}ff", r, g, b);
     }
 }

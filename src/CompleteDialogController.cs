@@ -69,7 +69,7 @@ public class CompleteDialogController : MonoBehaviour
     private void Awake()
     {
         // Places the dialog off-screen before the first frame so the slide-in starts hidden.
-        transform.localPosition = (Vector3)positionHide;
+        transform.localPosition = positionHide;
     }
 
     private void Start()

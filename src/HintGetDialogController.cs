@@ -35,7 +35,7 @@ public class HintGetDialogController : MonoBehaviour
 
     private void Awake()
     {
-        transform.localPosition = (Vector3)positionHide;
+        transform.localPosition = positionHide;
     }
 
     private void Start()

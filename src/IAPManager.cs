@@ -253,8 +253,7 @@ public class IAPManager : Belravio.Singleton<IAPManager>, IStoreListener
             GAWrapper.LogException(string.Format("IAPManager:IAPSecurityException {0}", e));
         }
 
-        var valid = exp == null;
-        return valid;
+        return exp == null;
     }
 
     /// <summary>

@@ -19,8 +19,7 @@ public static class IDHelperAndroid
         using AndroidJavaClass clsSecure = new AndroidJavaClass("android.provider.Settings$Secure"); 
         // Reads the android_id entry of Settings.Secure through the current activity's content
         // resolver.
-        string ret = clsSecure.CallStatic<string>("getString", objResolver, "android_id");
-        return ret;
+        return clsSecure.CallStatic<string>("getString", objResolver, "android_id");
     }	
     
     
@@ -34,7 +33,6 @@ public static class IDHelperAndroid
         using AndroidJavaClass clsUnity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         using AndroidJavaObject objActivity = clsUnity.GetStatic<AndroidJavaObject>("currentActivity");
         using AndroidJavaObject objTelephonyManager = objActivity.Call<AndroidJavaObject>("getSystemService", "phone");
-        string ret = objTelephonyManager.Call<string>("getDeviceId");
-        return ret;
+        return objTelephonyManager.Call<string>("getDeviceId");
     }	
 }

@@ -21,8 +21,7 @@ public class PlayingTime
 		get
 		{
 			// Truncated toward zero, so for example 12.9 seconds reads as 12.
-			long timeSec = (long)(Time.realtimeSinceStartup - startStageTimeSec - suspendTimeSecTotal);
-			return timeSec;
+			return (long)(Time.realtimeSinceStartup - startStageTimeSec - suspendTimeSecTotal);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class UIParticleSystem : MonoBehaviour
     {
         transform.SetParent(Parent, false);
         // On an overlay canvas world space is screen space.
-        transform.position = (Vector3)ScreenSpaceStartPoint;
+        transform.position = ScreenSpaceStartPoint;
         gameObject.SetActive(true);
     }
 }

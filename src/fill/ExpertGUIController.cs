@@ -81,14 +81,12 @@ namespace fill {
                         .SetInsenticeButtonLabel(GetInsenticeButtonText())
                         .SetPurchaseButtonLabelAndColor (textManager.GetText (TextData.mode_lock_panel_charenge_now), localPrice, ColorUtil.GetModeColor (stageMode));
 
-                    TextManager localTextManager = TextManager.Instance;
-
                     // Unlocks as soon as this mode's item is bought while the page is open; AddTo
                     // ends the subscription along with this object.
                     Observable.FromEvent<StageMode>(h => info.OnAreaUnlockItemChange += h, h => info.OnAreaUnlockItemChange -= h)
                         .Where(unlocked_mode => unlocked_mode == stageMode)
                         .Subscribe(unlocked_mode => {
-                          DialogManager.Instance.ShowInfoDialog(localTextManager.GetFormat(TextData.purchase_unlock_item_success, unlocked_mode), string.Empty, false);
+                          DialogManager.Instance.ShowInfoDialog(textManager.GetFormat(TextData.purchase_unlock_item_success, unlocked_mode), string.Empty, false);
                           UnLock();
                         }).AddTo(this);
                 }

@@ -205,8 +205,7 @@ namespace fill
         /// </summary>
         public static Dictionary<string, object> ParseConversion(string jsonString)
         {
-            var dict = Json.Deserialize(jsonString) as Dictionary<string, object>;
-            return dict;
+            return Json.Deserialize(jsonString) as Dictionary<string, object>;
         }
     }
 }

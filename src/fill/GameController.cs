@@ -86,7 +86,6 @@ namespace fill
             PreferenceManager.LastPlayMode = gameManager.PlayStageMode;
 
             var states = gameManager.PlayStageMode.GetCompleteState(gameManager.PlayStageLevel);
-            isAlreadyCompletedStage = false;
             // Stage numbers are 1-based while the completion array is 0-based, so stage 1 reads
             // index 0.
             isAlreadyCompletedStage = states[gameManager.PlayStageNumber - 1];

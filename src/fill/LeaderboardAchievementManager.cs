@@ -164,7 +164,7 @@ namespace fill
 
 		private static double GetProgressAchievement(int count, int total)
 		{
-			var progress = (double)count / (double)total * 100.0;
+			var progress = (double)count / total * 100.0;
 			return (100.0 < progress) ? 100.0 : progress;
 		}
 	}

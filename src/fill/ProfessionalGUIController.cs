@@ -39,7 +39,6 @@ namespace fill {
             Lock ();
             TextManager textManager = TextManager.Instance;
             SoundManager soundManager = SoundManager.Instance;
-            GameManager gameManager = GameManager.Instance;
             // Assumes an unlock item exists for Professional; a null here fails on the next line.
             var iapItemElement = CurrentItemElement(stageMode);
             var localPrice = iapItemElement.LocalPrice;

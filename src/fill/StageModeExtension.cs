@@ -12,11 +12,10 @@ namespace fill
 
         static StageModeExtension()
         {
-            var unlockModes = new Dictionary<StageMode, StageMode>();
-            unlockModes.Add(StageMode.Expert, StageMode.Beginner);
-            unlockModes.Add(StageMode.Master, StageMode.Professional);
-            unlockModes.Add(StageMode.Professional, StageMode.Expert);
-            necessaryUnlockMode = unlockModes;
+            necessaryUnlockMode = new Dictionary<StageMode, StageMode>();
+            necessaryUnlockMode.Add(StageMode.Expert, StageMode.Beginner);
+            necessaryUnlockMode.Add(StageMode.Master, StageMode.Professional);
+            necessaryUnlockMode.Add(StageMode.Professional, StageMode.Expert);
         }
         
         public static string GetName(this StageMode stageMode)
